@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class UmEventClickBtn : MonoBehaviour
+{
+    public string toPanelString;
+    public string[] IdString = new string[2];
+
+    /// <summary>
+    /// Sends "ui_click_screen_" followed by toPanelString. Nothing is sent when toPanelString is
+    /// null or empty.
+    /// </summary>
+    public void OnClick()
+    {
+        string _idString = "ui_click_screen_" + toPanelString;
+  
+            if (!string.IsNullOrEmpty(toPanelString))
+            {
+                IvyCloud.Instance.Statistics(string.Empty, string.Empty, _idString, 0, null);
+            }
+    }
+
+}

@@ -1,0 +1,86 @@
+using UnityEngine;
+using System.Collections;
+using RiseSdk;
+
+public class Version : MonoBehaviour {
+
+	[SerializeField]
+	private GameObject child;
+
+	void Awake()
+	{
+		// Checks after 3 seconds; the prompt stays hidden until a version mismatch is found.
+		Invoke("Check", 3f);
+		child.SetActive(false);
+	}
+
+	void Check()
+	{
+		if (Application.internetReachability == NetworkReachability.NotReachable)
+		{
+			CancelUpdate();
+		}
+		else
+		{
+			CheckUpdate();
+		}
+	}
+
+	void CancelUpdate()
+	{
+		Destroy(gameObject);
+	}
+
+	void CheckUpdate()
+	{
+		string extraData = RiseSdk.RiseSdk.Instance.GetExtraData();
+		Hashtable data = MiniJSON.jsonDecode(extraData) as Hashtable;
+		// Missing, unparsable or versionless extra data ends the check without a prompt.
+		if (string.IsNullOrEmpty(extraData) || data == null || !data.ContainsKey("version"))
+		{
+			CancelUpdate();
+			return;
+		}
+		{
+			Debug.Log(Application.version);
+			Debug.Log(data["version"].ToString());
+			// Only an exact string match counts; any other remote version shows the prompt and
+			// sets the flag.
+			if (Application.version.Equals(data["version"].ToString()))
+			{
+				//新版本奖励
+				if (GameDataInfo.Instance.UpdateFromLastApp)
+				{
+					GetReward();
+				}
+				CancelUpdate();
+			}
+			else
+			{
+				GameDataInfo.Instance.UpdateFromLastApp = true;
+			    child.SetActive(true);	
+			}
+		}
+		
+	}
+
+	void GetReward()
+	{
+
+		RewardInfo _One = new RewardInfo();
+		RewardInfo _Two = new RewardInfo();
+
+		if (RewardsData.LoadUpdateReward())
+		{
+			int cityId = RewardsManager.Instance.GetUpdateRewardInfo(ref _One, ref _Two);
+			// Stores the second reward's index, so the next pair starts from it.
+			GameDataInfo.Instance.UpdateRewardIndex = cityId;
+
+	        Reward[] rewards = {_One.reward, _Two.reward };
+	        FreeRewardManager.Instance.SetFreeRewardType(rewards, null);	
+		}
+		
+	}
+
+
+}
