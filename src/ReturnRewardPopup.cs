@@ -1,5 +1,4 @@
 using UnityEngine;
-using RiseSdk;
 
 /// <summary>
 /// Shows the return rewards, granted once or doubled after a rewarded video.
@@ -19,10 +18,10 @@ public class ReturnRewardPopup : UIBaseScreen {
 		RiseSdkListener.OnAdEvent -= OnFreeReward;
 	}
 
-	void OnFreeReward(AdEventType type, int id, string tag, int eventType) {
+	void OnFreeReward(RiseSdk.AdEventType type, int id, string tag, int eventType) {
 		// 19 matches the id passed to ShowRewardAd below, so only this popup's video doubles the
 		// reward.
-		if (type == AdEventType.ShowVideo && id == 19) {
+		if (type == RiseSdk.AdEventType.ShowVideo && id == 19) {
 			GetReward(2);
 			UIScreenController.Instance.ClosePopup();
 		}
@@ -53,8 +52,8 @@ public class ReturnRewardPopup : UIBaseScreen {
 	}
 	public void OnClickDouBleGet() {
 		if(UIScreenController.Instance.CheckNetwork()) {
-			if(RiseSdk.RiseSdk.Instance.HasRewardAd(GameDataInfo.Instance.videoTag)) {
-				RiseSdk.RiseSdk.Instance.ShowRewardAd(GameDataInfo.Instance.videoTag,19);
+			if(RiseSdk.Instance.HasRewardAd(GameDataInfo.Instance.videoTag)) {
+				RiseSdk.Instance.ShowRewardAd(GameDataInfo.Instance.videoTag,19);
 			}
 			else {
 				UIScreenController.Instance.PushPopup("Videoloading");

@@ -15,10 +15,13 @@ public class SubscriptionPopup : UIBaseScreen
 	}
 	void OnEnable()
 	{
+		RiseSdkListener.OnCheckSubscriptionResult -= OnCheckSubscriptionResult;
+		RiseSdkListener.OnCheckSubscriptionResult += OnCheckSubscriptionResult;
 	}
 
 	void OnDisable()
 	{
+		RiseSdkListener.OnCheckSubscriptionResult -= OnCheckSubscriptionResult;
 	}
     public override void Show()
     {
@@ -64,6 +67,7 @@ public class SubscriptionPopup : UIBaseScreen
 
     public void CheckSubscriptionActive()
     {
+        RiseSdk.Instance.CheckSubscription(13);
     }
 
 	public void Pay()

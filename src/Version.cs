@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using RiseSdk;
 
 public class Version : MonoBehaviour {
 
@@ -33,7 +32,7 @@ public class Version : MonoBehaviour {
 
 	void CheckUpdate()
 	{
-		string extraData = RiseSdk.RiseSdk.Instance.GetExtraData();
+		string extraData = RiseSdk.Instance.GetExtraData();
 		Hashtable data = MiniJSON.jsonDecode(extraData) as Hashtable;
 		// Missing, unparsable or versionless extra data ends the check without a prompt.
 		if (string.IsNullOrEmpty(extraData) || data == null || !data.ContainsKey("version"))
@@ -78,6 +77,7 @@ public class Version : MonoBehaviour {
 
 	        Reward[] rewards = {_One.reward, _Two.reward };
 	        FreeRewardManager.Instance.SetFreeRewardType(rewards, null);	
+	        GameDataInfo.Instance.UpdateFromLastApp = false;
 		}
 		
 	}

@@ -14,6 +14,7 @@ using UnityEngine;
 				if(_instance == null)
 				{
 					_instance = new WatchFreeViewSystem();
+					_instance.Awake();
 				}
 				return _instance;
 			}
@@ -47,7 +48,7 @@ using UnityEngine;
 		{
 			// The cooldown is 180 seconds, counted from local time.
 			NextFreeDTimes[id] = DateTime.Now.AddSeconds(180);
-			NextFreeTimeStrs[id] = NextFreeDTimes[id].ToString();
+			PlayerPrefsDict.SetString(prefsKeys[id], NextFreeDTimes[id].ToString());
 		}
 
 		private string[] NextFreeTimeStrs

@@ -1,0 +1,28 @@
+using Cultivate;
+using UnityEngine;
+
+public static partial class Scene
+{
+    // FrontUI's panel tweens, the objects hidden until the start guide is done, the mission button.
+    static partial void SetupDecorate(GameObject uiRoot)
+    {
+        Transform front = uiRoot.transform.Find("FrontUI");
+        Transform animator = front.Find("uiTweenAnimator");
+        DecorateTween(animator, "MainPanels", 2, new Vector3(0f, 300f, 0f));
+        DecorateTween(animator, "LowerPanels", 1, new Vector3(0f, -300f, 0f));
+        Set(front.GetComponent<UIDecorateScreen>(), "hideWhenStartGuild",
+            new[] { front.Find("map").gameObject, front.Find("multipleScore").gameObject });
+        front.Find("missionButton").gameObject.AddComponent<MissionButton>();
+    }
+
+    static void DecorateTween(Transform parent, string name, int group, Vector3 hidden)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent);
+        TweenPosition tween = go.AddComponent<TweenPosition>();
+        tween.tweenGroup = group;
+        tween.duration = 0.3f;
+        tween.from = hidden;
+        tween.to = Vector3.zero;
+    }
+}

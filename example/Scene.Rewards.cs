@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public static partial class Scene
+{
+    static partial void SetupRewards(GameObject uiRoot)
+    {
+        GameObject Obj(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go;
+        }
+        T Child<T>(GameObject parent, string name) where T : Component
+        {
+            return Obj(parent, name).AddComponent<T>();
+        }
+
+        // The race result: one layout with a native ad (0) and one without (1).
+        GameObject race = uiRoot.transform.Find("RaceGameOverScreen").gameObject;
+        UILabel[] coinLbl = new UILabel[2];
+        BoxCollider[] doubleCollider = new BoxCollider[2];
+        TweenScale[] doubleTs = new TweenScale[2];
+        RaceGameOverCell[][] cells = { new RaceGameOverCell[2], new RaceGameOverCell[2], new RaceGameOverCell[2] };
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject layout = Obj(race, "Layout" + i);
+            coinLbl[i] = Child<UILabel>(layout, "CoinLabel");
+            doubleCollider[i] = Child<BoxCollider>(layout, "DoubleButton");
+            doubleTs[i] = doubleCollider[i].gameObject.AddComponent<TweenScale>();
+            for (int j = 0; j < 3; j++)
+                cells[j][i] = Child<RaceGameOverCell>(layout, "Cell" + (j + 1));
+        }
+        RaceGameOverScreen screen = race.GetComponent<RaceGameOverScreen>();
+        Set(screen, "coinLbl", coinLbl);
+        Set(screen, "doubleCollider", doubleCollider);
+        Set(screen, "doubleTs", doubleTs);
+        Set(screen, "one", cells[0]);
+        Set(screen, "two", cells[1]);
+        Set(screen, "three", cells[2]);
+        Set(screen, "bottomButtons", new GameObject[] { Obj(race, "HomeButton"), Obj(race, "AgainButton") });
+
+        GameObject popup = uiRoot.transform.Find("ReturnRewardPopup").gameObject;
+        UIRewardHelp[] helps = { Child<UIRewardHelp>(popup, "Reward0"), Child<UIRewardHelp>(popup, "Reward1") };
+        foreach (UIRewardHelp h in helps)
+            h.spacing = 10;
+        popup.GetComponent<ReturnRewardPopup>().uiRewardHelps = helps;
+
+        // The update check; its serialized child (the update prompt) is made with the component.
+        Child<Version>(uiRoot, "Version");
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class City : ScriptableObject
+{
+    public string[] subScenes;
+}

@@ -1,0 +1,31 @@
+using System;
+using UnityEngine;
+
+namespace Cultivate
+{
+    // Its child is named after the placed furniture.
+    public class FurnitureModel : MonoBehaviour
+    {
+        public static event Action<int> OnFurnitureModelClick;
+
+        public int categoryId;
+        private GameObject piece;
+
+        private void Update()
+        {
+            string name = "Furniture_" + DataBase.Instance.GetPlaced(categoryId);
+            if (piece != null && piece.name == name)
+                return;
+            Destroy(piece);
+            piece = new GameObject(name);
+            piece.transform.SetParent(transform);
+        }
+
+        // Only a bought category has something to tap.
+        private void OnClick()
+        {
+            if (OnFurnitureModelClick != null && DataBase.Instance.HasFurnitureCatecogyPurchased(categoryId))
+                OnFurnitureModelClick(categoryId);
+        }
+    }
+}

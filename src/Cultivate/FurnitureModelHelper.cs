@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Cultivate
+{
+    public class FurnitureModelHelper : MonoBehaviour
+    {
+        public Transform UIPoint;
+    }
+}

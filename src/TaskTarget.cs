@@ -1,0 +1,6 @@
+public enum TaskTarget
+{
+    WinRace,
+    RunRace,
+    HaveCharacters
+}

@@ -1,0 +1,11 @@
+using SelectableEntity;
+
+public static class TasksData
+{
+    public static TaskInfo[] tasks;
+
+    public static void LoadFiles()
+    {
+        tasks = Utils.LoadData<MissionSet>("Tasks").missions;
+    }
+}

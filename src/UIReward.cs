@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class UIReward
+{
+    public UISprite Icon;
+    public UILabel Number;
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps a shadow widget in step with the front widget on this object.
+/// </summary>
+public abstract class UIShadowHelper<T> : MonoBehaviour where T : UIWidget
+{
+    public T shadow;
+    protected T _front;
+
+    void Update()
+    {
+        if (_front == null)
+        {
+            _front = GetComponent<T>();
+        }
+        if (_front != null && shadow != null)
+        {
+            withUpdate();
+        }
+    }
+
+    protected abstract void withUpdate();
+}

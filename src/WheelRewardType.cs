@@ -1,0 +1,1 @@
+public enum WheelRewardType { Coins, Keys, GoldBox, SliverBox, HeadSprint, ScoreBooster }
