@@ -250,9 +250,9 @@ namespace UnityEngine
             if (b != null && b.enabled && !c.destroyed && c.gameObject.activeInHierarchy) Call(c, "OnEnable");
         }
 
-        internal static void Activation(GameObject go, bool active)
+        internal static void Activation(GameObject go, bool active, bool root = true)
         {
-            if (!go.active) return;
+            if (!root && !go.active) return;
             foreach (var c in go.components.ToArray())
             {
                 if (c.destroyed) continue;
@@ -264,7 +264,7 @@ namespace UnityEngine
                     StopRoutines(c);
                 }
             }
-            foreach (var child in go.transform.children.ToArray()) Activation(child.gameObject, active);
+            foreach (var child in go.transform.children.ToArray()) Activation(child.gameObject, active, false);
         }
 
         // The scene stand-in: what a scene file would hand each serialized reference.
