@@ -12,9 +12,9 @@ public class GrowMeshBounds : MonoBehaviour
 
 	void Awake () {
 		Mesh sharedMesh = GetComponent<MeshFilter>().sharedMesh;
-		sharedMesh.RecalculateBounds();
 
 		if (!grownMeshes.Contains(sharedMesh)) {
+			sharedMesh.RecalculateBounds();
             // Bounds takes a size, so extents 1 with factor 5 gives size 5 instead of 2.
             sharedMesh.bounds = new Bounds(sharedMesh.bounds.center, sharedMesh.bounds.extents * growFactor);
             grownMeshes.Add(sharedMesh);
