@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static partial class Scene
 {
-    // The character screen's select button prefab, and the trial popup's no-thanks button.
+    // The select button prefab, the arrows and skin buttons; the trial popup's toggle and no-thanks.
     static partial void SetupCharacters(GameObject uiRoot)
     {
         GameObject button = new GameObject("CharacterSelectButton");
@@ -24,11 +24,25 @@ public static partial class Scene
                 button.transform.Find(names[i]).SetParent(button.transform.Find(names[0]));
             }
         }
-        Set(uiRoot.transform.Find("CharacterScreen").GetComponent<CharacterScreen>(), "characterSelectButtonPrefab", button);
+        Transform chars = uiRoot.transform.Find("CharacterScreen");
+        CharacterScreen screen = chars.GetComponent<CharacterScreen>();
+        Set(screen, "characterSelectButtonPrefab", button);
+        // The arrows, and a button per skin.
+        Button(chars, "leftArrow", screen.OnLeftArrowClick);
+        Button(chars, "rightArrow", screen.OnRightArrowClick);
+        Button(chars, "skin0", () => CharacterScreenManager.Instance.OnThemeButtonClick(0));
+        Button(chars, "skin1", () => CharacterScreenManager.Instance.OnThemeButtonClick(1));
 
         Transform trial = uiRoot.transform.Find("TryRolePopup");
         TrialRolePopup popup = trial.GetComponent<TrialRolePopup>();
         EventDelegate.Add(trial.GetComponentsInChildren<UIToggle>(true)[0].onChange, popup.OnIgnoreTrailTolePopup);
         UIEventListener.Get(trial.Find("noThankGo").gameObject).onClick = go => UIScreenController.Instance.ClosePopup();
+    }
+
+    static void Button(Transform parent, string name, System.Action click)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent);
+        UIEventListener.Get(go).onClick = g => click();
     }
 }

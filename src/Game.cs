@@ -15,10 +15,12 @@ public class Game
         }
     }
 
-    // Set while a trial character is played; preCharacter and preCharacterSkin are put back after.
+    // Set while a trial character is played; preCharacter and preCharacterSkin are put back after,
+    // the saved character until a trial sets them.
     public static bool IsTestChar;
-    public static int preCharacter;
-    public static int preCharacterSkin;
+    static int? pre, preSkin;
+    public static int preCharacter { get { return pre ?? GameDataInfo.Instance.currentCharacter; } set { pre = value; } }
+    public static int preCharacterSkin { get { return preSkin ?? GameDataInfo.Instance.currentThemeIndex; } set { preSkin = value; } }
 
     public Characters.CharacterType[] tryCharacterType = { Characters.CharacterType.Sam, Characters.CharacterType.Ada };
     public bool useTryRole;
