@@ -47,5 +47,29 @@ public static partial class Scene
 
         // The update check; its serialized child (the update prompt) is made with the component.
         Child<Version>(uiRoot, "Version");
+
+        // The buttons, each tap running its delegates in order, as the scene wires them.
+        UIScreenController Ui() => UIScreenController.Instance;
+        void Tap(GameObject go, params System.Action[] calls)
+        {
+            foreach (System.Action call in calls)
+                UIEventListener.Get(go).onClick += _ => call();
+        }
+        GameObject Popup(string name) => uiRoot.transform.Find(name).gameObject;
+        foreach (BoxCollider button in doubleCollider)
+            Tap(button.gameObject, screen.OnDoubleClick);
+        ReturnRewardPopup ret = popup.GetComponent<ReturnRewardPopup>();
+        Tap(Obj(popup, "CollectButton"), ret.OnClickGetReward);
+        Tap(Obj(popup, "DoubleButton"), ret.OnClickDouBleGet);
+        SubscriptionPopup sub = Popup("SubscribePopup").GetComponent<SubscriptionPopup>();
+        Tap(sub.transform.Find("buyButton").gameObject, sub.Pay);
+        Tap(Obj(Popup("RatePopup"), "GoodButton"), Popup("RatePopup").GetComponent<RatePopup>().GoodBtnOnClick);
+        ReloadDataScreen reload = Popup("ReloadDataScreen").GetComponent<ReloadDataScreen>();
+        Tap(Obj(reload.gameObject, "CommitButton"), reload.OnCommitClick, () => Ui().ClosePopup());
+        Tap(Obj(reload.gameObject, "NewGameButton"), reload.OnNewGameClick, () => Ui().ClosePopup());
+        Tap(Popup("Videoloading"), Popup("Videoloading").GetComponent<VideoLoadingUi>().OnClickPanel);
+        Tap(Obj(Popup("WatchFreeViewPopup"), "FreeViewButton"), Popup("WatchFreeViewPopup").GetComponent<WatchFreeViewPopup>().OnFreeViewClick);
+        foreach (string name in new[] { "SubscribePopup", "NoNetworkPopup", "FreeRewardPopup", "WatchFreeViewPopup" })
+            Tap(Obj(Popup(name), "CloseButton"), () => Ui().ClosePopup());
     }
 }

@@ -1,8 +1,6 @@
 using System;
 
-/// <summary>
-/// Grants free rewards and shows them in the FreeRewardPopup.
-/// </summary>
+// Grants free rewards and shows them in the FreeRewardPopup.
 public class FreeRewardManager
 {
     private static FreeRewardManager _instance;

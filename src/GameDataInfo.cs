@@ -140,7 +140,8 @@ public class GameDataInfo
     public DateTime ignoreTrialRoleNextTime { get { return new DateTime(ignoreTrialRoleUntil); } set { ignoreTrialRoleUntil = value.Ticks; dirty = true; } }
     public DateTime firstInstallDate { get { return new DateTime(installDay); } }
     public bool ExchangePlayerPref { get { return exchangedPlayerPrefs; } set { exchangedPlayerPrefs = value; dirty = true; } }
-    public bool UpdateFromLastApp { get { return updatedFromLastApp; } set { updatedFromLastApp = value; dirty = true; } }
+    // Saved at once: the update mark must reach the next start.
+    public bool UpdateFromLastApp { get { return updatedFromLastApp; } set { updatedFromLastApp = value; Save(); } }
     public int UpdateRewardIndex { get { return updateRewardIndex; } set { updateRewardIndex = value; dirty = true; } }
     public bool hasSubscribed { get { return subscribed; } set { subscribed = value; dirty = true; } }
     public bool hasRated { get { return rated; } set { rated = value; dirty = true; } }

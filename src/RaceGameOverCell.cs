@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// One finisher's row on the race result screen.
-/// </summary>
+// One finisher's row on the race result screen.
 public class RaceGameOverCell : MonoBehaviour
 {
     [SerializeField]

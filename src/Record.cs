@@ -1,6 +1,4 @@
-/// <summary>
-/// The last race's result: the player's ranking (1 to 3) and the three finishers in order.
-/// </summary>
+// The last race's result: the player's ranking (1 to 3) and the three finishers in order.
 public class Record
 {
     private static Record _instance;

@@ -46,8 +46,8 @@ using UnityEngine;
         /// <param name="id"></param>
 		public void SetFreeTime(int id)
 		{
-			// The cooldown is 180 seconds, counted from local time.
-			NextFreeDTimes[id] = DateTime.Now.AddSeconds(180);
+			// The cooldown is 180 seconds, counted in UTC as the defaults and the countdown are.
+			NextFreeDTimes[id] = DateTime.UtcNow.AddSeconds(180);
 			PlayerPrefsDict.SetString(prefsKeys[id], NextFreeDTimes[id].ToString());
 		}
 
@@ -84,7 +84,7 @@ using UnityEngine;
 		public bool IsCoolingDownOver(int id)
 		{
 			// Strictly after the deadline. Exactly equal still counts as cooling down.
-			if(DateTime.Compare(DateTime.Now, NextFreeDTimes[id]) > 0)
+			if(DateTime.Compare(DateTime.UtcNow, NextFreeDTimes[id]) > 0)
 			{
 				return true;
 			}				
