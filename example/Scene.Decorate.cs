@@ -13,6 +13,17 @@ public static partial class Scene
         Set(front.GetComponent<UIDecorateScreen>(), "hideWhenStartGuild",
             new[] { front.Find("map").gameObject, front.Find("multipleScore").gameObject });
         front.Find("missionButton").gameObject.AddComponent<MissionButton>();
+        // The photo buttons on the shot button, as the scene's buttons call the screen.
+        UIDecorateScreen screen = front.GetComponent<UIDecorateScreen>();
+        Transform shot = front.Find("ShotButton");
+        foreach (var (name, call) in new (string, System.Action)[] {
+            ("Vertical", screen.OnTakePhotographReady_Vertical), ("Horizontal", screen.OnTakePhotographReady_Horizontal),
+            ("ShotVertical", screen.OnTakePhotographShot_Vertical), ("ShotHorizontal", screen.OnTakePhotographShot_Horizontal) })
+        {
+            GameObject button = new GameObject(name);
+            button.transform.SetParent(shot);
+            UIEventListener.Get(button).onClick = go => call();
+        }
     }
 
     static void DecorateTween(Transform parent, string name, int group, Vector3 hidden)

@@ -50,7 +50,7 @@ public class GameDataInfo
     public int gameOverScreenShowCount;
     public bool ignoreTrailRolePopup;
     public bool shouldShowDailyLandingPopup = true;
-    public bool hasShowDailyLandingPopup;
+    public bool dailyLandingShown;
 
     public bool tutorialCompleted;
     public bool hasRemoveAds;
@@ -144,6 +144,8 @@ public class GameDataInfo
     public int UpdateRewardIndex { get { return updateRewardIndex; } set { updateRewardIndex = value; dirty = true; } }
     public bool hasSubscribed { get { return subscribed; } set { subscribed = value; dirty = true; } }
     public bool hasRated { get { return rated; } set { rated = value; dirty = true; } }
+    // Saved at once: the daily popup shows once.
+    public bool hasShowDailyLandingPopup { get { return dailyLandingShown; } set { dailyLandingShown = value; Save(); } }
 
     public string videoTag { get { return "default"; } }
     public string nativeTag { get { return "native"; } }

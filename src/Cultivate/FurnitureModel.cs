@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Cultivate
 {
-    // Its child is named after the placed furniture.
+    // Its child is named after the placed furniture, none while empty.
     public class FurnitureModel : MonoBehaviour
     {
         public static event Action<int> OnFurnitureModelClick;
@@ -13,8 +13,9 @@ namespace Cultivate
 
         private void Update()
         {
-            string name = "Furniture_" + DataBase.Instance.GetPlaced(categoryId);
-            if (piece != null && piece.name == name)
+            int placed = DataBase.Instance.GetPlaced(categoryId);
+            string name = "Furniture_" + placed;
+            if (piece != null ? piece.name == name : placed == 0)
                 return;
             Destroy(piece);
             piece = new GameObject(name);

@@ -46,6 +46,7 @@ public partial class PurchaseHandler
                 return false;
             info.amountOfKeys -= item.price;
         }
+        info.SaveIfDirty();
         return true;
     }
 }

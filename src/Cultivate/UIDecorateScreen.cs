@@ -582,16 +582,17 @@ namespace Cultivate
         {
             SetOuterState(OuterState.Animating);
             EventDelegate.Callback callback = uiLowerDecorate.ShowFurnitureCategoryHelper();
-            if (ids != null && ids.Length >= 2)
-            {
-                DataBase.Instance.PlacedFurniture(ids[0], ids[1]);
-            }
             ToggleOther(true, () =>
             {
                 SetOuterState(OuterState.Normal);
                 SetInnerState(InnerState.Normal);
                 callback();
             });
+            // Placed after the panels' return is queued, so a room it completes hides them last.
+            if (ids != null && ids.Length >= 2)
+            {
+                DataBase.Instance.PlacedFurniture(ids[0], ids[1]);
+            }
         }
 
         private void HideFurnitureHelper(int categoryId, bool isFree, bool isCancel)
@@ -709,7 +710,7 @@ namespace Cultivate
         #endregion
 
         private  int                _showTimes;
-        private  bool               prefCameraActive = false;
+        private  bool               prefCameraActive = true;
         int _lastGameoverScreenShowCountForSubscribe;
         int _lastGameoverScreenShowCountForTrailRole;
 
