@@ -13,6 +13,7 @@ public static partial class Scene
         Set(front.GetComponent<UIDecorateScreen>(), "hideWhenStartGuild",
             new[] { front.Find("map").gameObject, front.Find("multipleScore").gameObject });
         front.Find("missionButton").gameObject.AddComponent<MissionButton>();
+        new GameObject("tip_mission").transform.SetParent(front.Find("missionButton"));
         // The photo buttons on the shot button, as the scene's buttons call the screen.
         UIDecorateScreen screen = front.GetComponent<UIDecorateScreen>();
         Transform shot = front.Find("ShotButton");

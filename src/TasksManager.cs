@@ -30,6 +30,7 @@ public class TasksManager
         {
             Advance(sets[set].missions, target, amount);
             GameDataInfo.Instance.Save();
+            NotificationsObserver.instance.SetTip("mission", SideMissions.Instance().CurrentSetCompleted());
         }
     }
 

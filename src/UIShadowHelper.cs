@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Keeps a shadow widget in step with the front widget on this object.
-/// </summary>
+// Keeps a shadow widget in step with the front widget on this object.
 public abstract class UIShadowHelper<T> : MonoBehaviour where T : UIWidget
 {
     public T shadow;

@@ -22,11 +22,6 @@ public class UISliderInController : MonoBehaviour
         }
     }
 
-    public bool NoticeShowing
-    {
-        get { return notice.activeSelf; }
-    }
-
     public void OnNetErrorPickedUp()
     {
         notice.SetActive(true);

@@ -316,4 +316,14 @@ public class DecorateTests
         Assert.True(On("map"));
         Assert.Null(Find("FrontUI/play").Find("GuildHint"));
     }
+
+    [Fact]
+    public void AFinishedSideMissionSetShowsItsTipOnTheMainScreen()
+    {
+        var tip = Launch.Start().transform.Find("FrontUI/missionButton/tip_mission").gameObject;
+        TasksManager.Instance.PlayerDidSideMission(TaskTarget.RunRace, 1, -1);
+        Assert.False(tip.activeSelf);
+        TasksManager.Instance.PlayerDidSideMission(TaskTarget.RunRace, 1, -1);
+        Assert.True(tip.activeSelf);
+    }
 }

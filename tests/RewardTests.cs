@@ -290,13 +290,13 @@ public class RewardTests
         Top("Videoloading");
         Launch.Seconds(0.2f);
         Top(null);
-        Assert.True(UISliderInController.Instance.NoticeShowing);
+        Assert.True(UISliderInController.Instance.notice.activeSelf);
         Launch.Seconds(2.5f);
         Ui.PushPopup("RatePopup");
         Ui.PushPopup("Videoloading");
         Tap("Videoloading");
         Top("RatePopup");
-        Assert.True(UISliderInController.Instance.NoticeShowing);
+        Assert.True(UISliderInController.Instance.notice.activeSelf);
         Launch.Seconds(4);
         Top("RatePopup");
     }

@@ -196,7 +196,12 @@ namespace UnityEngine
         }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (var n in path.Split('/')) if (!(t is null)) t = t.children.FirstOrDefault(c => c.name == n);
+            return t;
+        }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
