@@ -19,21 +19,18 @@ public static partial class Scene
         GameObject race = uiRoot.transform.Find("RaceGameOverScreen").gameObject;
         UILabel[] coinLbl = new UILabel[2];
         BoxCollider[] doubleCollider = new BoxCollider[2];
-        TweenScale[] doubleTs = new TweenScale[2];
         RaceGameOverCell[][] cells = { new RaceGameOverCell[2], new RaceGameOverCell[2], new RaceGameOverCell[2] };
         for (int i = 0; i < 2; i++)
         {
             GameObject layout = Obj(race, "Layout" + i);
             coinLbl[i] = Child<UILabel>(layout, "CoinLabel");
             doubleCollider[i] = Child<BoxCollider>(layout, "DoubleButton");
-            doubleTs[i] = doubleCollider[i].gameObject.AddComponent<TweenScale>();
             for (int j = 0; j < 3; j++)
                 cells[j][i] = Child<RaceGameOverCell>(layout, "Cell" + (j + 1));
         }
         RaceGameOverScreen screen = race.GetComponent<RaceGameOverScreen>();
         Set(screen, "coinLbl", coinLbl);
         Set(screen, "doubleCollider", doubleCollider);
-        Set(screen, "doubleTs", doubleTs);
         Set(screen, "one", cells[0]);
         Set(screen, "two", cells[1]);
         Set(screen, "three", cells[2]);
@@ -63,10 +60,11 @@ public static partial class Scene
         Tap(Obj(popup, "DoubleButton"), ret.OnClickDouBleGet);
         SubscriptionPopup sub = Popup("SubscribePopup").GetComponent<SubscriptionPopup>();
         Tap(sub.transform.Find("buyButton").gameObject, sub.Pay);
+        Tap(sub.transform.Find("purchaseButton").gameObject, sub.CheckSubscriptionActive);
         Tap(Obj(Popup("RatePopup"), "GoodButton"), Popup("RatePopup").GetComponent<RatePopup>().GoodBtnOnClick);
         ReloadDataScreen reload = Popup("ReloadDataScreen").GetComponent<ReloadDataScreen>();
         Tap(Obj(reload.gameObject, "CommitButton"), reload.OnCommitClick, () => Ui().ClosePopup());
-        Tap(Obj(reload.gameObject, "NewGameButton"), reload.OnNewGameClick, () => Ui().ClosePopup());
+        Tap(Obj(reload.gameObject, "NewGameButton"), reload.OnNewGameClick, () => Ui().PushScreen("FrontUI"));
         Tap(Popup("Videoloading"), Popup("Videoloading").GetComponent<VideoLoadingUi>().OnClickPanel);
         Tap(Obj(Popup("WatchFreeViewPopup"), "FreeViewButton"), Popup("WatchFreeViewPopup").GetComponent<WatchFreeViewPopup>().OnFreeViewClick);
         foreach (string name in new[] { "SubscribePopup", "NoNetworkPopup", "FreeRewardPopup", "WatchFreeViewPopup" })

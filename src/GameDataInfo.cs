@@ -49,8 +49,7 @@ public class GameDataInfo
     public int mainScreenShowCount;
     public int gameOverScreenShowCount;
     public bool ignoreTrailRolePopup;
-    public bool shouldShowDailyLandingPopup = true;
-    public bool dailyLandingShown;
+    public long dailyLandingDay;
 
     public bool tutorialCompleted;
     public bool hasRemoveAds;
@@ -146,7 +145,9 @@ public class GameDataInfo
     public bool hasSubscribed { get { return subscribed; } set { subscribed = value; dirty = true; } }
     public bool hasRated { get { return rated; } set { rated = value; dirty = true; } }
     // Saved at once: the daily popup shows once.
-    public bool hasShowDailyLandingPopup { get { return dailyLandingShown; } set { dailyLandingShown = value; Save(); } }
+    // The daily rewards popup comes once a day: offered at each start, shown today or not.
+    public bool shouldShowDailyLandingPopup { get; set; } = true;
+    public bool hasShowDailyLandingPopup { get { return dailyLandingDay == DateTime.Today.Ticks; } set { dailyLandingDay = value ? DateTime.Today.Ticks : 0; Save(); } }
 
     public string videoTag { get { return "default"; } }
     public string nativeTag { get { return "native"; } }

@@ -34,9 +34,12 @@ public class SaveAndLoadData
         File.Delete(FilePath);
     }
 
+    // A new game: a first run's game data and rooms.
     public void Clear()
     {
         GameDataInfo.Instance.Reset();
+        File.Delete(Path.Combine(Application.persistentDataPath, "Decorate.json"));
+        Cultivate.DataBase.Instance.data = new Cultivate.DataBase.SaveData();
         File.Delete(FilePath);
     }
 }

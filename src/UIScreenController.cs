@@ -59,6 +59,12 @@ public class UIScreenController : MonoBehaviour
         }
     }
 
+    // What changed in the game data is written at the end of the frame it changed in.
+    void Update()
+    {
+        GameDataInfo.Instance.SaveIfDirty();
+    }
+
     public float UIRootHeight()
     {
         return manualHeight;

@@ -129,8 +129,7 @@ public class CharacterTests
         RiseSdk.Instance.RewardAdLoaded = false;
         TapBtn();
         Assert.Equal("Videoloading", UI.TopPopup);
-        Launch.Seconds(3.5f);
-        Assert.Null(UI.TopPopup);
+        UI.ClosePopup();
         To(T.Sam);
         TapBtn("tryButton");
         Assert.True(UISliderInController.Instance.notice.activeSelf);

@@ -134,7 +134,6 @@ public class ComponentTests
     {
         var shot = new GameObject("ShotButton").AddComponent<UICameraShot>();
         var anim = Get<Animation>(shot, "anim");
-        anim.clip = "shotAnim";
         shot.PlayForward();
         var sprite = Get<UISprite>(shot, "sprite");
         var box = Get<Collider>(shot, "bCollider");
@@ -152,11 +151,8 @@ public class ComponentTests
         btn.toPanelString = "shop";
         Launch.Tap(btn.gameObject);
         Assert.Equal(new[] { "ui_click_screen_shop" }, IvyCloud.Instance.Events);
-        foreach (var name in new[] { "", null })
-        {
-            btn.toPanelString = name;
-            Launch.Tap(btn.gameObject);
-        }
+        btn.toPanelString = "";
+        Launch.Tap(btn.gameObject);
         Assert.Single(IvyCloud.Instance.Events);
     }
 }

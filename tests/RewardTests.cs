@@ -272,12 +272,14 @@ public class RewardTests
             Assert.Equal(new[] { "1234", "5", "7" }, new[] { "coinsLbl", "keysLbl", "levelLbl" }.Select(l => Label("ReloadDataScreen/" + l)));
             Assert.True(PlayerPrefs.HasKey("ReloadDataScreen"));
             Ui.QueuePopup("RatePopup");
+            Cultivate.DataBase.Instance.PlacedFurniture(1100, 110001);
             Tap("ReloadDataScreen/" + button);
             Top("RatePopup");
             Assert.False(File.Exists(file));
             Assert.False(PlayerPrefs.HasKey("ReloadDataScreen"));
             Launch.Start(folder);
             Assert.Equal(button == "CommitButton" ? 1234 : 0, D.amountOfCoins);
+            Assert.Equal(button == "CommitButton", Cultivate.DataBase.Instance.HasFurnitureCatecogyPlaced(1100));
         }
     }
 

@@ -59,6 +59,8 @@ public class StartTests
         });
 
         Assert.Equal(2, GameDataInfo.Instance.WatchLockCharNum);
+        Assert.False(GameDataInfo.Instance.OptionSound);
+        Assert.Equal(4, GameDataInfo.Instance.TodyNumClickFreeCoins);
         Assert.Equal(new DateTime(2026, 3, 4), GameDataInfo.Instance.gameOverFullAdDate);
         foreach (var key in new[] { "Option_Sound", "watchLockCharNum", "TodyNumClickFreeCoisn", "lastShowSubscribedDate" })
             Assert.False(PlayerPrefs.HasKey(key), key);

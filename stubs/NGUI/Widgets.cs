@@ -9,12 +9,11 @@ public class UIWidget : MonoBehaviour
     public Color color = Color.white;
     public Pivot pivot = Pivot.Center;
     public int width = 100;
-    public int height = 100;
 }
 
 public class UILabel : UIWidget
 {
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+    public enum Overflow { ShrinkContent, ResizeFreely }
 
     public string text = "";
     public Color effectColor = Color.black;
@@ -38,10 +37,7 @@ public class UIAnchor : MonoBehaviour
     public Vector2 pixelOffset;
 }
 
-public class UISlider : MonoBehaviour
-{
-    public float value;
-}
+public class UISlider : MonoBehaviour { }
 
 public class UIToggle : MonoBehaviour
 {

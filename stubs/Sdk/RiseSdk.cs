@@ -6,14 +6,13 @@ using UnityEngine;
 public class RiseSdk
 {
     public enum AdEventType { ShowVideo, ON_VIDEO_FINISH, FREE_REWARD }
-    public enum PaymentResult { Success, Failed, Cancel }
+    public enum PaymentResult { Success, Failed }
 
     public static RiseSdk Instance = new RiseSdk();
 
     // Settings a host or test may change, and what the game asked for.
     public bool RewardAdLoaded = true;
     public bool NativeAdLoaded = true;
-    public bool InterstitialLoaded = true;
     public string ExtraData = "";
     public bool PayForTest;
     public List<string> TrackedEvents = new List<string>();
@@ -50,12 +49,11 @@ public class RiseSdk
 
     public void CloseNativeAd(string tag) => NativeAdShowing = false;
 
-    public bool HasInterstitial(string tag) => InterstitialLoaded;
+    public bool HasInterstitial(string tag) => true;
 
     public void ShowAd(string tag)
     {
-        if (InterstitialLoaded)
-            InterstitialsShown++;
+        InterstitialsShown++;
     }
 
     public void Rate() => RateCount++;

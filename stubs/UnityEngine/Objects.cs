@@ -19,10 +19,9 @@ namespace UnityEngine
         internal virtual void DestroyNow() { destroyed = true; }
         public static void DontDestroyOnLoad(Object target) { }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static T[] FindObjectsOfType<T>() where T : Object
+        public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+            return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).FirstOrDefault();
         }
 
         public static bool operator ==(Object a, Object b)
@@ -43,7 +42,6 @@ namespace UnityEngine
         internal bool active = true;
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -79,7 +77,6 @@ namespace UnityEngine
         internal void Attach(Component c) { c.gameObject = this; components.Add(c); }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -126,7 +123,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 
         internal override void DestroyNow()
         {
@@ -157,14 +153,12 @@ namespace UnityEngine
                 if (awoken && gameObject.activeInHierarchy) Engine.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
         public void StopAllCoroutines() { Engine.StopRoutines(this); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time }); }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
     }
@@ -194,8 +188,6 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
             if (was != gameObject.activeInHierarchy) Engine.Activation(gameObject, !was);
         }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public Transform Find(string path)
         {
             Transform t = this;
@@ -354,7 +346,7 @@ namespace UnityEngine
 
         static void Remap(object o, Dictionary<object, object> map, int depth)
         {
-            for (var t = o.GetType(); t != typeof(Object); t = t.BaseType)
+            for (var t = o.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(All))
                 {
                     var v = f.GetValue(o);
@@ -418,7 +410,6 @@ namespace UnityEngine
         internal static void RunFrame(float deltaTime)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             var live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();

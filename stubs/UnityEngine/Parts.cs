@@ -38,7 +38,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        public string clip;
         public bool isPlaying { get; private set; }
 
         public AnimationState this[string name]
@@ -51,7 +50,6 @@ namespace UnityEngine
             }
         }
         public bool Play() { isPlaying = true; return true; }
-        public bool Play(string name) { clip = name; return Play(); }
         public void Stop() { isPlaying = false; }
     }
 }

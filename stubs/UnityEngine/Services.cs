@@ -13,7 +13,7 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -32,7 +32,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
@@ -48,14 +47,11 @@ namespace UnityEngine
     {
         static readonly System.Random random = new System.Random();
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 
     public static class PlayerPrefs
@@ -73,25 +69,22 @@ namespace UnityEngine
                 data = new Dictionary<string, object>();
                 if (File.Exists(p))
                     foreach (var e in JsonDocument.Parse(File.ReadAllText(p)).RootElement.EnumerateObject())
-                        data[e.Name] = e.Value.ValueKind == JsonValueKind.String ? e.Value.GetString()
-                            : e.Value.TryGetInt32(out int i) ? i : (object)e.Value.GetSingle();
+                    {
+                        // PlayerPrefs holds ints, floats and strings; anything else is passed over.
+                        if (e.Value.ValueKind == JsonValueKind.String) data[e.Name] = e.Value.GetString();
+                        else if (e.Value.ValueKind == JsonValueKind.Number) data[e.Name] = e.Value.TryGetInt32(out int i) ? i : (object)e.Value.GetSingle();
+                    }
                 return data;
             }
         }
 
         public static int GetInt(string key, int defaultValue = 0) { return Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0)
-        {
-            return Data.TryGetValue(key, out var v) ? v is float f ? f : v is int i ? i : defaultValue : defaultValue;
-        }
         public static string GetString(string key, string defaultValue = "") { return Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { Data[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Data[key] = value; Save(); }
         public static void SetString(string key, string value) { Data[key] = value; Save(); }
         public static bool HasKey(string key) { return Data.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
-        public static void Save()
+        static void Save()
         {
             var d = Data;
             Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -106,10 +99,7 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-    }
+    public class ScriptableObject : Object { }
 
     public static class Resources
     {
@@ -132,11 +122,11 @@ namespace UnityEngine
     // Public fields only, as Unity's serializer; enums read as names or numbers.
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = Options(false), pretty = Options(true);
+        static readonly JsonSerializerOptions options = Options();
 
-        static JsonSerializerOptions Options(bool indented)
+        static JsonSerializerOptions Options()
         {
-            var o = new JsonSerializerOptions { IncludeFields = true, WriteIndented = indented };
+            var o = new JsonSerializerOptions { IncludeFields = true };
             o.Converters.Add(new JsonStringEnumConverter());
             o.TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { ti => {
                 if (ti.Kind != JsonTypeInfoKind.Object) return;
@@ -146,7 +136,7 @@ namespace UnityEngine
             return o;
         }
 
-        public static string ToJson(object obj, bool prettyPrint = false) { return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options); }
+        public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
         public static void FromJsonOverwrite(string json, object target)
         {
