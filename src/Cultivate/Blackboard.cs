@@ -32,7 +32,14 @@ namespace Cultivate
         private static Blackboard _instance;
         public static Blackboard Instance
         {
-            get { return _instance ?? (_instance = new Blackboard()); }
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = new Blackboard();
+                }
+                return _instance;
+            }
         }
 
         public List<Room> roomsOrder = new List<Room>();
@@ -53,7 +60,9 @@ namespace Cultivate
             {
                 FurnitureCategory category = room.categories.Find(c => c.id == id);
                 if (category != null)
+                {
                     return category;
+                }
             }
             return null;
         }
@@ -82,12 +91,16 @@ namespace Cultivate
             {
                 Room room = new Room { id = Int(r, "id"), name = r.GetAttribute("name") };
                 if (r.HasAttribute("character"))
+                {
                     room.characterType = (Characters.CharacterType)Enum.Parse(typeof(Characters.CharacterType), r.GetAttribute("character"));
+                }
                 foreach (XmlElement c in r.ChildNodes)
                 {
                     FurnitureCategory category = Read(new FurnitureCategory(), c);
                     foreach (XmlElement f in c.ChildNodes)
+                    {
                         category.furnitures.Add(Read(new Furniture(), f));
+                    }
                     room.categories.Add(category);
                 }
                 rooms.Add(room);

@@ -12,7 +12,9 @@ namespace Cultivate
         public class SaveData
         {
             public int roomId;
-            public List<int> categories = new List<int>(), furnitures = new List<int>(), completedRooms = new List<int>();
+            public List<int> categories = new List<int>();
+            public List<int> furnitures = new List<int>();
+            public List<int> completedRooms = new List<int>();
             public Dictionary<int, int> placed = new Dictionary<int, int>();
         }
 
@@ -25,13 +27,17 @@ namespace Cultivate
             get
             {
                 if (_instance == null)
+                {
                     _instance = new DataBase();
+                }
                 if (_path != Application.persistentDataPath)
                 {
                     _path = Application.persistentDataPath;
                     _instance.data = new SaveData();
                     if (File.Exists(FilePath))
+                    {
                         JsonUtility.FromJsonOverwrite(File.ReadAllText(FilePath), _instance.data);
+                    }
                 }
                 return _instance;
             }
@@ -79,10 +85,12 @@ namespace Cultivate
             return id;
         }
 
-        public void Record(List<int> list, int id)
+        public void Add(List<int> list, int id)
         {
             if (!list.Contains(id))
+            {
                 list.Add(id);
+            }
             Save();
         }
 
@@ -103,10 +111,14 @@ namespace Cultivate
         {
             int roomId = CurrentRoomID;
             if (!HasRoomCompleted(roomId) || data.completedRooms.Contains(roomId))
+            {
                 return;
-            Record(data.completedRooms, roomId);
+            }
+            Add(data.completedRooms, roomId);
             if (OnRoomCompleted != null)
+            {
                 OnRoomCompleted(roomId);
+            }
         }
 
         public void UpgradeLevel()

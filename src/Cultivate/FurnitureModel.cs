@@ -16,7 +16,9 @@ namespace Cultivate
             int placed = DataBase.Instance.GetPlaced(categoryId);
             string name = "Furniture_" + placed;
             if (piece != null ? piece.name == name : placed == 0)
+            {
                 return;
+            }
             Destroy(piece);
             piece = new GameObject(name);
             piece.transform.SetParent(transform);
@@ -26,7 +28,9 @@ namespace Cultivate
         private void OnClick()
         {
             if (OnFurnitureModelClick != null && DataBase.Instance.HasFurnitureCatecogyPurchased(categoryId))
+            {
                 OnFurnitureModelClick(categoryId);
+            }
         }
     }
 }

@@ -9,7 +9,14 @@ namespace Cultivate
         private static DecorateSystem _instance;
         public static DecorateSystem Instance
         {
-            get { return _instance ?? (_instance = new DecorateSystem()); }
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = new DecorateSystem();
+                }
+                return _instance;
+            }
         }
 
         public void EnterRoom()
@@ -27,7 +34,9 @@ namespace Cultivate
             get
             {
                 if (_instance == null)
+                {
                     _instance = new GameObject("ModelsManager").AddComponent<ModelsManager>();
+                }
                 return _instance;
             }
         }
@@ -41,7 +50,9 @@ namespace Cultivate
             if (CurrentRoomModel != null)
             {
                 if (CurrentRoomModel.id == roomId)
+                {
                     return;
+                }
                 Destroy(CurrentRoomModel.gameObject);
             }
             GameObject go = new GameObject("Room_" + roomId);

@@ -12,10 +12,14 @@ public partial class PurchaseHandler
         FurnitureCategory category = Blackboard.Instance.GetCategory(categoryId);
         DataBase db = DataBase.Instance;
         if (db.HasFurnitureCatecogyPurchased(categoryId) || !PayFurniture(category))
+        {
             return;
-        db.Record(db.data.categories, categoryId);
+        }
+        db.Add(db.data.categories, categoryId);
         if (OnFurnitureCategoryPurchaseSuccess != null)
+        {
             OnFurnitureCategoryPurchaseSuccess(category.dataType, categoryId);
+        }
     }
 
     // A piece bought before is placed again for free.
@@ -25,10 +29,14 @@ public partial class PurchaseHandler
         DataBase db = DataBase.Instance;
         DataType dataType = db.data.furnitures.Contains(furnitureId) ? DataType.Free : furniture.dataType;
         if (dataType != DataType.Free && !PayFurniture(furniture))
+        {
             return;
-        db.Record(db.data.furnitures, furnitureId);
+        }
+        db.Add(db.data.furnitures, furnitureId);
         if (OnFurniturePurchaseSuccess != null)
+        {
             OnFurniturePurchaseSuccess(dataType, categoryId, furnitureId);
+        }
     }
 
     bool PayFurniture(Furniture item)
@@ -37,13 +45,17 @@ public partial class PurchaseHandler
         if (item.dataType == DataType.Coin)
         {
             if (info.amountOfCoins < item.price)
+            {
                 return false;
+            }
             info.amountOfCoins -= item.price;
         }
         else if (item.dataType == DataType.Key)
         {
             if (info.amountOfKeys < item.price)
+            {
                 return false;
+            }
             info.amountOfKeys -= item.price;
         }
         info.SaveIfDirty();

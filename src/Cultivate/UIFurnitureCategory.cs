@@ -21,13 +21,17 @@ namespace Cultivate
             Dictionary<int, UIFurnitureCategory> all = UIDecorateSystem.Instance.UIFurnitureCategories;
             UIFurnitureCategory registered;
             if (all.TryGetValue(CategoryID, out registered) && registered == this)
+            {
                 all.Remove(CategoryID);
+            }
         }
 
         private void OnClick()
         {
             if (OnUIFurnitureCategoryClick != null)
+            {
                 OnUIFurnitureCategoryClick(this);
+            }
         }
     }
 }

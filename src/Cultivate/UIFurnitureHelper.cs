@@ -9,7 +9,8 @@ namespace Cultivate
     {
         public static event Action<int, bool, bool> OnFurnitureHelperCancel;
 
-        [SerializeField] private GameObject close;
+        [SerializeField]
+        private GameObject close;
         private int categoryId;
         private List<GameObject> items = new List<GameObject>();
 
@@ -40,9 +41,13 @@ namespace Cultivate
             Furniture free = Blackboard.Instance.GetCategory(categoryId).furnitures.Find(f => f.dataType == DataType.Free);
             bool isFree = free != null && !DataBase.Instance.HasFurnitureCatecogyPlaced(categoryId);
             if (isFree)
+            {
                 DataBase.Instance.Place(categoryId, free.id);
+            }
             if (OnFurnitureHelperCancel != null)
+            {
                 OnFurnitureHelperCancel(categoryId, isFree, true);
+            }
         }
     }
 }

@@ -12,7 +12,14 @@ namespace Cultivate
         private static UIGuildNotify _instance;
         public static UIGuildNotify Instance
         {
-            get { return _instance ?? (_instance = new UIGuildNotify()); }
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = new UIGuildNotify();
+                }
+                return _instance;
+            }
         }
 
         private Dictionary<string, Transform> targets = new Dictionary<string, Transform>();
@@ -48,14 +55,20 @@ namespace Cultivate
         bool Show(Type type, int id, int step)
         {
             Transform target;
-            if (type != Type.Recycle && IsFinished(type, id) || !targets.TryGetValue(type + "_" + id + "_" + step, out target) || target == null)
+            if ((type != Type.Recycle && IsFinished(type, id)) || !targets.TryGetValue(type + "_" + id + "_" + step, out target) || target == null)
+            {
                 return false;
+            }
             if (current != null)
+            {
                 return current == target;
+            }
             current = target;
             currentKey = type == Type.Recycle ? null : "Guild_" + type + "_" + id;
             if (hint == null)
+            {
                 hint = new GameObject("GuildHint");
+            }
             hint.transform.SetParent(target);
             hint.SetActive(true);
             UIEventListener.Get(target.gameObject).onClick += OnTargetClick;
@@ -65,7 +78,9 @@ namespace Cultivate
         void OnTargetClick(GameObject go)
         {
             if (currentKey != null)
+            {
                 PlayerPrefs.SetInt(currentKey, 1);
+            }
             Cancel();
             UIDecorateSystem.Instance.isAnimating = false;
         }
@@ -73,7 +88,9 @@ namespace Cultivate
         public void Cancel()
         {
             if (current != null)
+            {
                 UIEventListener.Get(current.gameObject).onClick -= OnTargetClick;
+            }
             current = null;
             DeActivate();
         }
@@ -81,13 +98,17 @@ namespace Cultivate
         public void DeActivate()
         {
             if (hint != null)
+            {
                 hint.SetActive(false);
+            }
         }
 
         public void Activate()
         {
             if (hint != null)
+            {
                 hint.SetActive(current != null);
+            }
         }
     }
 }

@@ -5,13 +5,24 @@ namespace Cultivate
 {
     public class UILowerDecorate : MonoBehaviour
     {
-        [SerializeField] private GameObject categoryList, unlockPanel, unlockIcon, doorOpen;
-        [SerializeField] private UILabel buyButton;
-        [SerializeField] private UIFurnitureHelper furnitureHelper;
-        [SerializeField] private BoxCollider door;
+        [SerializeField]
+        private GameObject categoryList;
+        [SerializeField]
+        private GameObject unlockPanel;
+        [SerializeField]
+        private GameObject unlockIcon;
+        [SerializeField]
+        private GameObject doorOpen;
+        [SerializeField]
+        private UILabel buyButton;
+        [SerializeField]
+        private UIFurnitureHelper furnitureHelper;
+        [SerializeField]
+        private BoxCollider door;
 
         private int unlockCategoryId;
-        private Action beforeEnterRoom, afterEnterRoom;
+        private Action beforeEnterRoom;
+        private Action afterEnterRoom;
 
         public Vector3 UnlockContent
         {
@@ -53,7 +64,9 @@ namespace Cultivate
         public void Clean()
         {
             foreach (UIFurnitureCategory category in categoryList.GetComponentsInChildren<UIFurnitureCategory>(true))
+            {
                 Destroy(category.gameObject);
+            }
         }
 
         public EventDelegate.Callback ShowFurnitureCategoryHelper()
@@ -105,14 +118,20 @@ namespace Cultivate
         {
             RefreshDoor();
             if (!door.enabled || !doorOpen.activeSelf)
+            {
                 return;
+            }
             if (beforeEnterRoom != null)
+            {
                 beforeEnterRoom();
+            }
             DataBase.Instance.NextRoom();
             DecorateSystem.Instance.EnterRoom();
             Init();
             if (afterEnterRoom != null)
+            {
                 afterEnterRoom();
+            }
         }
 
         public void AddDoorBeforeEnterRoom(Action action)

@@ -26,7 +26,7 @@ namespace Cultivate
             playing.Clear();
             foreach (UITweener tween in GetComponentsInChildren<UITweener>(true))
             {
-                if (tween.tweenGroup == tweenGroup || ingoreTweenGroupType == IgnoreTweenGroupType.Less && tween.tweenGroup < tweenGroup)
+                if (tween.tweenGroup == tweenGroup || (ingoreTweenGroupType == IgnoreTweenGroupType.Less && tween.tweenGroup < tweenGroup))
                 {
                     if (resetOnPlay)
                     {
