@@ -25,7 +25,7 @@ public static class CharacterThemes
 
     public static void LoadFile()
     {
-        themes = JsonUtility.FromJson<Data>(Resources.Load<TextAsset>("Data/CharacterThemes").text).themes;
+        themes = Utils.LoadData<Data>("CharacterThemes").themes;
     }
 
     // null for the base skin and for a skin the data lacks.

@@ -50,7 +50,7 @@ public static class Characters
     {
         characterData = new Dictionary<CharacterType, Model>();
         characterOrder = new List<CharacterType>();
-        foreach (Model model in JsonUtility.FromJson<Data>(Resources.Load<TextAsset>("Data/Characters").text).characters)
+        foreach (Model model in Utils.LoadData<Data>("Characters").characters)
         {
             CharacterType type = (CharacterType)Enum.Parse(typeof(CharacterType), model.name);
             characterData[type] = model;

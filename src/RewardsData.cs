@@ -56,32 +56,26 @@ public static class RewardsData
 
     public static bool LoadUpdateReward()
     {
-        updateReward = Load<UpdateReward>("UpdateReward");
+        updateReward = Utils.LoadData<UpdateReward>("UpdateReward");
         return updateReward != null && updateReward.rewards != null && updateReward.rewards.Length > 0;
     }
 
     public static void LoadReturnReward()
     {
-        returnReward = Load<ReturnReward>("ReturnReward");
+        returnReward = Utils.LoadData<ReturnReward>("ReturnReward");
     }
 
     public static void LoadDailyLandingAwards()
     {
-        dailyLandingAwards = Load<DailyLandingAwards>("DailyLandingAwards");
+        dailyLandingAwards = Utils.LoadData<DailyLandingAwards>("DailyLandingAwards");
     }
 
     public static void LoadRewardTemplates()
     {
         rewardTemplates.Clear();
-        foreach (RewardTemplate t in Load<RewardTemplates>("RewardTemplates").templates)
+        foreach (RewardTemplate t in Utils.LoadData<RewardTemplates>("RewardTemplates").templates)
         {
             rewardTemplates[t.rewardType] = t;
         }
-    }
-
-    static T Load<T>(string name) where T : class
-    {
-        TextAsset asset = Resources.Load<TextAsset>("Data/" + name);
-        return asset == null ? null : JsonUtility.FromJson<T>(asset.text);
     }
 }

@@ -7,9 +7,10 @@ public static class Utils
         return Object.FindObjectOfType<T>();
     }
 
-    // Reads Resources/Data/<name> as JSON.
-    public static T LoadData<T>(string name)
+    // Reads Resources/Data/<name> as JSON; null when there is no such file.
+    public static T LoadData<T>(string name) where T : class
     {
-        return JsonUtility.FromJson<T>(Resources.Load<TextAsset>("Data/" + name).text);
+        TextAsset asset = Resources.Load<TextAsset>("Data/" + name);
+        return asset == null ? null : JsonUtility.FromJson<T>(asset.text);
     }
 }
