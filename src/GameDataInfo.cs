@@ -152,41 +152,39 @@ public class GameDataInfo
     public string videoTag { get { return "default"; } }
     public string nativeTag { get { return "native"; } }
 
+    // A saved value by key, 0 when there is none.
+    private static int Read<TKey>(Dictionary<TKey, int> values, TKey key)
+    {
+        int value;
+        values.TryGetValue(key, out value);
+        return value;
+    }
+
     public bool IsCharacterTypeUnlock(Characters.CharacterType type)
     {
-        int collected;
-        collectedPrices.TryGetValue(type, out collected);
-        return collected >= Characters.characterData[type].Price;
+        return Read(collectedPrices, type) >= Characters.characterData[type].Price;
     }
 
     public void CollectCharacterPrice(Characters.CharacterType type, int price)
     {
-        int collected;
-        collectedPrices.TryGetValue(type, out collected);
-        collectedPrices[type] = (int)Math.Min((long)collected + price, int.MaxValue);
+        collectedPrices[type] = (int)Math.Min((long)Read(collectedPrices, type) + price, int.MaxValue);
         dirty = true;
     }
 
     public bool IsThemeUnlockedForCharacter(Characters.CharacterType type, int themeId)
     {
-        int bits;
-        unlockedThemes.TryGetValue(type, out bits);
-        return themeId == 0 || (bits & (1 << themeId)) != 0;
+        return themeId == 0 || (Read(unlockedThemes, type) & (1 << themeId)) != 0;
     }
 
     public void UnlockThemeForCharacter(Characters.CharacterType type, int themeId)
     {
-        int bits;
-        unlockedThemes.TryGetValue(type, out bits);
-        unlockedThemes[type] = bits | (1 << themeId);
+        unlockedThemes[type] = Read(unlockedThemes, type) | (1 << themeId);
         dirty = true;
     }
 
     public int GetIndexForLastSelectedTheme(Characters.CharacterType type)
     {
-        int themeId;
-        lastThemes.TryGetValue(type, out themeId);
-        return themeId;
+        return Read(lastThemes, type);
     }
 
     public void SetLastSelectedTheme(Characters.CharacterType type, int themeId)
@@ -197,9 +195,7 @@ public class GameDataInfo
 
     public int GetTryRoleStatus(Characters.CharacterType type)
     {
-        int status;
-        TryRoleStatus.TryGetValue(type, out status);
-        return status;
+        return Read(TryRoleStatus, type);
     }
 
     public void SetTryRoleStatus(Characters.CharacterType type, int status)
@@ -241,8 +237,6 @@ public class GameDataInfo
 
     public int GetUpgradeAmount(PropType type)
     {
-        int amount;
-        upgrades.TryGetValue(type, out amount);
-        return amount;
+        return Read(upgrades, type);
     }
 }

@@ -28,12 +28,11 @@ namespace Cultivate
             {
                 if (tween.tweenGroup == tweenGroup || (ingoreTweenGroupType == IgnoreTweenGroupType.Less && tween.tweenGroup < tweenGroup))
                 {
+                    tween.Play(forward);
                     if (resetOnPlay)
                     {
-                        tween.Play(forward);
                         tween.ResetToBeginning();
                     }
-                    tween.Play(forward);
                     playing.Add(tween);
                 }
             }
