@@ -3,13 +3,15 @@ using UnityEngine;
 
 public static partial class Scene
 {
-    // FrontUI's panel tweens, the objects hidden until the start guide is done, the mission button.
+    // FrontUI's panel tweens (all: group 2 and lower; the lower panels: 1; the top centre: 2 alone),
+    // the objects hidden until the start guide is done, the mission button.
     static partial void SetupDecorate(GameObject uiRoot)
     {
         Transform front = uiRoot.transform.Find("FrontUI");
         Transform animator = front.Find("uiTweenAnimator");
-        DecorateTween(animator, "MainPanels", 2, new Vector3(0f, 300f, 0f));
+        DecorateTween(animator, "MainPanels", 0, new Vector3(0f, 300f, 0f));
         DecorateTween(animator, "LowerPanels", 1, new Vector3(0f, -300f, 0f));
+        DecorateTween(animator, "TopCenter", 2, new Vector3(0f, 200f, 0f));
         Set(front.GetComponent<UIDecorateScreen>(), "hideWhenStartGuild",
             new[] { front.Find("map").gameObject, front.Find("multipleScore").gameObject });
         front.Find("missionButton").gameObject.AddComponent<MissionButton>();

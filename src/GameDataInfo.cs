@@ -45,14 +45,14 @@ public class GameDataInfo
     public bool rated;
 
     // Read and written by the main screen's popup rules.
-    public int gameOverFullAdCount;
-    public int mainScreenShowCount;
-    public int gameOverScreenShowCount;
-    public bool ignoreTrailRolePopup;
+    public int gameOverFullAds;
+    public int mainScreenShows;
+    public int gameOverScreenShows;
+    public bool ignoreTrialPopup;
     public long dailyLandingDay;
 
     public bool tutorialCompleted;
-    public bool hasRemoveAds;
+    public bool removedAds;
     public int amountOfSliverChestsOpened;
     public int currentSideMissionSet;
     public Helmets.HelmType HelmetUnlockingType = Helmets.HelmType.normal;
@@ -144,7 +144,11 @@ public class GameDataInfo
     public int UpdateRewardIndex { get { return updateRewardIndex; } set { updateRewardIndex = value; dirty = true; } }
     public bool hasSubscribed { get { return subscribed; } set { subscribed = value; dirty = true; } }
     public bool hasRated { get { return rated; } set { rated = value; dirty = true; } }
-    // Saved at once: the daily popup shows once.
+    public bool hasRemoveAds { get { return removedAds; } set { removedAds = value; dirty = true; } }
+    public int gameOverFullAdCount { get { return gameOverFullAds; } set { gameOverFullAds = value; dirty = true; } }
+    public int mainScreenShowCount { get { return mainScreenShows; } set { mainScreenShows = value; dirty = true; } }
+    public int gameOverScreenShowCount { get { return gameOverScreenShows; } set { gameOverScreenShows = value; dirty = true; } }
+    public bool ignoreTrailRolePopup { get { return ignoreTrialPopup; } set { ignoreTrialPopup = value; dirty = true; } }
     // The daily rewards popup comes once a day: offered at each start, shown today or not.
     public bool shouldShowDailyLandingPopup { get; set; } = true;
     public bool hasShowDailyLandingPopup { get { return dailyLandingDay == DateTime.Today.Ticks; } set { dailyLandingDay = value ? DateTime.Today.Ticks : 0; Save(); } }

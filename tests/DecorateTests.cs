@@ -212,6 +212,22 @@ public class DecorateTests
         Data.gameOverScreenShowCount = 5;
         Reopen();
         Assert.Null(Ui.TopPopup);
+
+        // The day's counts are kept at a restart: one offer a day.
+        string folder = Launch.NewFolder();
+        File.WriteAllText(Path.Combine(folder, "gamedata.json"), "{\"tutorialCompleted\":true,\"installDay\":"
+            + DateTime.Today.AddDays(-2).Ticks + ",\"gameOverAdDay\":" + DateTime.Today.AddDays(-1).Ticks + "}");
+        Action offer = () => RiseSdk.Instance.ExtraData = "{\"subscription\":true}";
+        Start(folder, offer);
+        Assert.Equal("DailyRewardsPopup", Ui.TopPopup);
+        CloseAll();
+        Reopen();
+        Assert.Equal("SubscribePopup", Ui.TopPopup);
+        CloseAll();
+        Start(folder, offer);
+        Reopen();
+        Assert.Null(Ui.TopPopup);
+        Assert.Equal(4, Data.mainScreenShowCount);
     }
 
     static string TrialAt(int count)
@@ -275,8 +291,9 @@ public class DecorateTests
             Assert.Null(Ui.TopPopup);
             Buy(category);
             Tap("uiLowerDecorate/furnitureHelper/close");
-            // Category 1100 placed: the mission button and its guide.
-            Assert.True(category == 1300 || On("missionButton/GuildHint"));
+            // Category 1100 placed: the mission button and its guide; the free pick's close
+            // brings the main panels back.
+            Assert.True(category == 1300 || On("missionButton/GuildHint") && Panels == 0f);
         }
         Assert.True(DataBase.Instance.HasCurrentRoomCompleted());
         Assert.Equal("BuildCompletedPopup", Ui.TopPopup);

@@ -8,7 +8,7 @@ using Xunit;
 public class StartTests
 {
     // A package as Android ships it: recordings assets/time<race><nn> for three races.
-    static string Package(string folder, params string[] missing)
+    static string Package(string folder, string missing = null, string broken = null)
     {
         string path = Path.Combine(folder, "game.apk");
         using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
@@ -16,9 +16,9 @@ public class StartTests
                 for (int i = 0; i < 10; i++)
                 {
                     string name = string.Format("time{0}{1:00}", race, i);
-                    if (missing.Contains(name)) continue;
+                    if (name == missing) continue;
                     using (var w = new StreamWriter(zip.CreateEntry("assets/" + name).Open()))
-                        w.Write("{\"time\":" + (race * 1000 + i) + ",\"coutryCode\":\"US\",\"playerName\":\"P\",\"character\":1,\"themeId\":0}");
+                        w.Write(name == broken ? "not a recording" : "{\"time\":" + (race * 1000 + i) + ",\"coutryCode\":\"US\",\"playerName\":\"P\",\"character\":1,\"themeId\":0}");
                 }
         return path;
     }
@@ -68,6 +68,16 @@ public class StartTests
         // A second start finds the data moved and keeps it.
         Launch.Start(folder);
         Assert.Equal(2, GameDataInfo.Instance.WatchLockCharNum);
+
+        // An unreadable date ends the move there, as the engine ends a throwing Awake: logged, the key kept.
+        var log = new StringWriter();
+        Console.SetError(log);
+        Launch.Start(null, null, () => PlayerPrefs.SetString("lastShowSubscribedDate", "yesterday"));
+        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        Assert.Contains("FormatException", log.ToString());
+        Assert.Equal("FrontUI", UIScreenController.Instance.CurrentScreen);
+        Assert.True(PlayerPrefs.HasKey("lastShowSubscribedDate"));
+        Assert.False(GameDataInfo.Instance.ExchangePlayerPref);
     }
 
     [Fact]
@@ -84,6 +94,16 @@ public class StartTests
         Launch.Start(save, Application.dataPath);
         Launch.Frames(15);
         Assert.Equal(29, Races().Length);
+
+        // A recording that isn't one ends its race's copy; the main screen shows all the same.
+        Launch.Start(save, Package(Launch.NewFolder(), null, "time204"));
+        Launch.Frames(15);
+        Assert.Equal("FrontUI", UIScreenController.Instance.CurrentScreen);
+        Assert.Equal(0, PlayerPrefsDict.GetInt("CopyStreamingToPersistent", 0));
+        Launch.Start(save, Package(Launch.NewFolder()));
+        Launch.Frames(15);
+        Assert.Equal(30, Races().Length);
+        Assert.Equal(1, PlayerPrefsDict.GetInt("CopyStreamingToPersistent", 0));
     }
 
     [Fact]

@@ -235,7 +235,10 @@ namespace UnityEngine
                 methods[(type, name)] = m;
             }
             if (m == null) return;
-            var result = m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
+            object result;
+            // As the engine does, an exception ends only this call: it is logged and the frame goes on.
+            try { result = m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null); }
+            catch (Exception e) { Debug.LogException(e); return; }
             var routine = result as IEnumerator;
             if (routine != null && target is MonoBehaviour) StartRoutine((MonoBehaviour)target, routine);
         }
@@ -388,7 +391,10 @@ namespace UnityEngine
             while (r.stack.Count > 0 && !r.done)
             {
                 var top = r.stack.Peek();
-                if (!top.MoveNext()) { r.stack.Pop(); continue; }
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); break; }
+                if (!more) { r.stack.Pop(); continue; }
                 var y = top.Current;
                 if (y is IEnumerator) { r.stack.Push((IEnumerator)y); continue; }
                 r.wait = y;
