@@ -12,6 +12,7 @@ public static partial class Scene
         DecorateTween(animator, "MainPanels", 0, new Vector3(0f, 300f, 0f));
         DecorateTween(animator, "LowerPanels", 1, new Vector3(0f, -300f, 0f));
         DecorateTween(animator, "TopCenter", 2, new Vector3(0f, 200f, 0f));
+        Set(front.Find("uiLowerDecorate").GetComponent<UILowerDecorate>(), "uiTweenAnimator", animator.GetComponent<UITweenAnimator>());
         Set(front.GetComponent<UIDecorateScreen>(), "hideWhenStartGuild",
             new[] { front.Find("map").gameObject, front.Find("multipleScore").gameObject });
         front.Find("missionButton").gameObject.AddComponent<MissionButton>();

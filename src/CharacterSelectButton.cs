@@ -293,7 +293,7 @@ public class CharacterSelectButton : MonoBehaviour
                     Characters.Model model = Characters.characterData[this.type];
                     int tempPrice = model.Price;
                     GameDataInfo.Instance.CollectCharacterPrice(this.type, tempPrice);
-                    CharacterScreenManager.Instance.CharacterPurchaseSuccessful(this.type, themeId);
+                    CharacterScreenManager.Instance.CharacterPurchaseSuccessful(this.type, 0);
                     TasksManager.Instance.PlayerDidThis(TaskTarget.HaveCharacters, 1);
                 }
             }

@@ -266,6 +266,8 @@ public class CharacterTests
         for (int i = 0; i < 3; i++)
         {
             Assert.Equal((3 - i) + " times", Lbl("watchNumLabel"));
+            // The third one watched on a skin's view: the character is put in use with skin 0.
+            if (i == 2) Tap("skin1");
             TapBtn();
             if (i == 2) break;
             Assert.False(D.IsCharacterTypeUnlock(T.Mia));
@@ -277,7 +279,8 @@ public class CharacterTests
             Launch.Frames(1);
         }
         Assert.True(D.IsCharacterTypeUnlock(T.Mia));
-        Assert.Equal((int)T.Mia, D.currentCharacter);
+        Assert.Equal(new[] { (int)T.Mia, 0 }, new[] { D.currentCharacter, D.currentThemeIndex });
+        Assert.False(D.IsThemeUnlockedForCharacter(T.Mia, 1));
         Assert.Equal("CelebrationPopup", UI.TopPopup);
         Assert.Equal(new[] { 12, 12, 12 }, RiseSdk.Instance.ShownRewardAds);
     }

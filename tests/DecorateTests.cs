@@ -167,7 +167,12 @@ public class DecorateTests
         Assert.Equal(10001, DataBase.Instance.CurrentRoomID);
         Furnish();
         Assert.False(On("missionButton"));
-        Tap("uiLowerDecorate/door");
+        // The panels leave before the room changes and come back in the next room.
+        Launch.Tap(Find("FrontUI/uiLowerDecorate/door").gameObject);
+        float highest = 0;
+        for (int i = 0; i < 30; i++, Launch.Frames(1)) highest = Math.Max(highest, Panels);
+        Assert.Equal(300f, highest);
+        Assert.Equal(0f, Panels);
         Assert.Equal(20001, DataBase.Instance.CurrentRoomID);
         Assert.Equal("Room_20001", ModelsManager.Instance.CurrentRoomModel.name);
         Assert.Equal("Category_2100,Category_2200,Category_2300", Buttons);

@@ -137,7 +137,7 @@ namespace Cultivate
             }
         }
 
-        void Save()
+        private void Save()
         {
             File.WriteAllText(FilePath, JsonUtility.ToJson(data));
         }

@@ -106,7 +106,7 @@ namespace Cultivate
             StartCoroutine(MoveCamera(model != null ? model.transform.position + new Vector3(0f, 1f, -5f) : cameraHome, onFinished));
         }
 
-        IEnumerator MoveCamera(Vector3 to, Action onFinished)
+        private IEnumerator MoveCamera(Vector3 to, Action onFinished)
         {
             Vector3 from = roomCamera.localPosition;
             for (float t = 0f; t < 0.5f; t += Time.deltaTime)

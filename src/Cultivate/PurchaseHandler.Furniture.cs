@@ -39,7 +39,7 @@ public partial class PurchaseHandler
         }
     }
 
-    bool PayFurniture(Furniture item)
+    private bool PayFurniture(Furniture item)
     {
         GameDataInfo info = GameDataInfo.Instance;
         if (item.dataType == DataType.Coin)

@@ -41,7 +41,7 @@ namespace Cultivate
             TakePhotographEnd_Vertical();
         }
 
-        void Ready(float distance)
+        private void Ready(float distance)
         {
             Transform camera = ModelsManager.Instance.roomCamera;
             cameraBeforePhoto = camera.localPosition;
@@ -49,7 +49,7 @@ namespace Cultivate
         }
 
         // A band per category: grey while empty.
-        void Shot(int width, int height)
+        private void Shot(int width, int height)
         {
             List<FurnitureCategory> categories = Blackboard.Instance.GetRoom(id).categories;
             byte[] head = Encoding.ASCII.GetBytes("P6\n" + width + " " + height + "\n255\n");

@@ -52,7 +52,7 @@ namespace Cultivate
             Show(Type.Recycle, id, step);
         }
 
-        bool Show(Type type, int id, int step)
+        private bool Show(Type type, int id, int step)
         {
             Transform target;
             if ((type != Type.Recycle && IsFinished(type, id)) || !targets.TryGetValue(type + "_" + id + "_" + step, out target) || target == null)
@@ -75,7 +75,7 @@ namespace Cultivate
             return true;
         }
 
-        void OnTargetClick(GameObject go)
+        private void OnTargetClick(GameObject go)
         {
             if (currentKey != null)
             {

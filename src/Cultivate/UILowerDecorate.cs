@@ -19,6 +19,8 @@ namespace Cultivate
         private UIFurnitureHelper furnitureHelper;
         [SerializeField]
         private BoxCollider door;
+        [SerializeField]
+        private UITweenAnimator uiTweenAnimator;
 
         private int unlockCategoryId;
         private Action beforeEnterRoom;
@@ -80,7 +82,7 @@ namespace Cultivate
             return () => Show(furnitureHelper.gameObject);
         }
 
-        void Show(GameObject panel)
+        private void Show(GameObject panel)
         {
             categoryList.SetActive(panel == categoryList);
             furnitureHelper.gameObject.SetActive(panel != categoryList);
@@ -114,7 +116,7 @@ namespace Cultivate
                 Blackboard.Instance.roomsOrder.FindIndex(r => r.id == DataBase.Instance.CurrentRoomID) < Blackboard.Instance.roomsOrder.Count - 1);
         }
 
-        void OnDoorClick(GameObject go)
+        private void OnDoorClick(GameObject go)
         {
             RefreshDoor();
             if (!door.enabled || !doorOpen.activeSelf)
@@ -125,6 +127,12 @@ namespace Cultivate
             {
                 beforeEnterRoom();
             }
+            // The next room once the panels' out-tween has finished.
+            EventDelegate.Add(uiTweenAnimator.onFinished, EnterNextRoom);
+        }
+
+        private void EnterNextRoom()
+        {
             DataBase.Instance.NextRoom();
             DecorateSystem.Instance.EnterRoom();
             Init();
