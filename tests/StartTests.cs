@@ -70,10 +70,11 @@ public class StartTests
         Assert.Equal(2, GameDataInfo.Instance.WatchLockCharNum);
 
         // An unreadable date ends the move there, as the engine ends a throwing Awake: logged, the key kept.
+        TextWriter stderr = Console.Error;
         var log = new StringWriter();
         Console.SetError(log);
         Launch.Start(null, null, () => PlayerPrefs.SetString("lastShowSubscribedDate", "yesterday"));
-        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        Console.SetError(stderr);
         Assert.Contains("FormatException", log.ToString());
         Assert.Equal("FrontUI", UIScreenController.Instance.CurrentScreen);
         Assert.True(PlayerPrefs.HasKey("lastShowSubscribedDate"));
