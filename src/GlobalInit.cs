@@ -92,6 +92,9 @@ public class GlobalInit : MonoBehaviour {
                 GameDataInfo.Instance.SetTryRoleStatus(type, 2);
             }
         }
+
+        City cityRaceSmooth = Resources.Load<City>("City/Race");
+        raceCount = cityRaceSmooth.subScenes.Length;
         
         isCopying = false;
         if (delete) {
@@ -105,12 +108,9 @@ public class GlobalInit : MonoBehaviour {
         
         hasExcuted = true;
 
-        City cityRaceSmooth = Resources.Load<City>("City/Race");
-        raceCount = cityRaceSmooth.subScenes.Length;
-
         IvyCloud.Instance.Statistics(string.Empty, string.Empty, "app_game_startup");
 
-        if (GameDataInfo.Instance.CheckSendWatchVideCount())
+        if (GameDataInfo.Instance.CheckSendWatchVideCount() && PlayerPrefs.GetInt("WatchDoubleNum") > 0)
         {
             // Each watch count is reported once, then reset to zero so the next report counts only
             // new watches.

@@ -66,10 +66,10 @@ using UnityEngine;
 
 			set
 			{
-				PlayerPrefsDict.SetString(prefsKeys[0], DateTime.UtcNow.ToString()); 
-				PlayerPrefsDict.SetString(prefsKeys[1], DateTime.UtcNow.ToString()); 
+				PlayerPrefsDict.SetString(prefsKeys[0], value[0]); 
+				PlayerPrefsDict.SetString(prefsKeys[1], value[1]); 
 
-                PlayerPrefsDict.SetString(prefsKeys[2], DateTime.UtcNow.ToString());
+                PlayerPrefsDict.SetString(prefsKeys[2], value[2]);
 			}
 		}
 

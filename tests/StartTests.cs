@@ -7,12 +7,12 @@ using Xunit;
 
 public class StartTests
 {
-    // A package as Android ships it: recordings assets/time<race><nn> for three races.
-    static string Package(string folder, string missing = null, string broken = null)
+    // A package as Android ships it: recordings assets/time<race><nn>, for three races unless told.
+    static string Package(string folder, string missing = null, string broken = null, int races = 3)
     {
         string path = Path.Combine(folder, "game.apk");
         using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
-            for (int race = 1; race <= 3; race++)
+            for (int race = 1; race <= races; race++)
                 for (int i = 0; i < 10; i++)
                 {
                     string name = string.Format("time{0}{1:00}", race, i);
@@ -44,6 +44,24 @@ public class StartTests
         Assert.Equal(3, GlobalInit.Instance.raceCount);
         Assert.Contains("app_game_startup", IvyCloud.Instance.Events);
         Assert.True(GameDataInfo.Instance.ExchangePlayerPref);
+    }
+
+    [Fact]
+    public void ARaceCityOfFourCopiesFourRaces()
+    {
+        string city = Path.Combine(AppContext.BaseDirectory, "Resources", "City", "Race.json");
+        string given = File.ReadAllText(city);
+        File.WriteAllText(city, "{\"subScenes\":[\"race1\",\"race2\",\"race3\",\"race4\"]}");
+        try
+        {
+            string folder = Launch.NewFolder();
+            Launch.Start(Path.Combine(folder, "save"), Package(folder, races: 4));
+            Launch.Frames(15);
+            Assert.Equal(40, Races().Length);
+            Assert.False(GlobalInit.Instance.Copying);
+            Assert.Equal(1, PlayerPrefsDict.GetInt("CopyStreamingToPersistent", 0));
+        }
+        finally { File.WriteAllText(city, given); }
     }
 
     [Fact]
