@@ -190,19 +190,19 @@ public class CharacterSelectButton : MonoBehaviour
     {
         // Keys are gathered first and changed afterwards, so TryRoleStatus is not written while it
         // is being enumerated.
-        List<Characters.CharacterType> cstSelect = new List<Characters.CharacterType>();
+        List<Characters.CharacterType> trialsInUse = new List<Characters.CharacterType>();
         foreach (var item in GameDataInfo.Instance.TryRoleStatus)
         {
             if (GameDataInfo.Instance.GetTryRoleStatus(item.Key) == 2)
             {
-                cstSelect.Add(item.Key);
+                trialsInUse.Add(item.Key);
             }
         }
-        if (cstSelect.Count > 0)
+        if (trialsInUse.Count > 0)
         {
-            for (int i = 0; i < cstSelect.Count; i++)
+            for (int i = 0; i < trialsInUse.Count; i++)
             {
-                GameDataInfo.Instance.SetTryRoleStatus(cstSelect[i], 1);
+                GameDataInfo.Instance.SetTryRoleStatus(trialsInUse[i], 1);
             }
         }
     }
@@ -291,8 +291,7 @@ public class CharacterSelectButton : MonoBehaviour
                     // Uses this.type from the last ReloadButton, and goes through the normal
                     // purchase path so analytics, animation and the immediate save all run.
                     Characters.Model model = Characters.characterData[this.type];
-                    int tempPrice = model.Price;
-                    GameDataInfo.Instance.CollectCharacterPrice(this.type, tempPrice);
+                    GameDataInfo.Instance.CollectCharacterPrice(this.type, model.Price);
                     CharacterScreenManager.Instance.CharacterPurchaseSuccessful(this.type, 0);
                     TasksManager.Instance.PlayerDidThis(TaskTarget.HaveCharacters, 1);
                 }
@@ -321,7 +320,7 @@ public class CharacterSelectButton : MonoBehaviour
     void SetStateAccordingCharacterInfo(Characters.Model model, CharacterTheme theme)
     {
         // A character bound to a room shows Locked whatever its price, ad or theme state.
-        bool isCharacterInbursed = Blackboard.Instance.IsBindWithRoom(type) != null;
+        bool isBoundToRoom = Blackboard.Instance.IsBindWithRoom(type) != null;
 
         unlockType = model.unlockType;
         price = model.Price;
@@ -340,7 +339,7 @@ public class CharacterSelectButton : MonoBehaviour
             isThemeUnlock = GameDataInfo.Instance.IsThemeUnlockedForCharacter(type, themeId);
         }
 
-        if (!isCharacterTypeUnlock && isCharacterInbursed)
+        if (!isCharacterTypeUnlock && isBoundToRoom)
         {
             SetState(State.Locked);
             ChangeStateToLockState();

@@ -17,10 +17,10 @@ public class GameOverTabHelper : MonoBehaviour
     [SerializeField]
     private UISprite _toprunTabFlag;
 
-    // value add as offset to토프런 tab label position X
+    // value add as offset to the top-run tab label position X
     private int toprunLabelPixelOffsetX = 14;
 
-    // value add as offset to토프런 tab label position Y
+    // value add as offset to the top-run tab label position Y
     private int toprunLabelPixelOffsetY = -2;
 
     void Awake()

@@ -93,8 +93,8 @@ public class GlobalInit : MonoBehaviour {
             }
         }
 
-        City cityRaceSmooth = Resources.Load<City>("City/Race");
-        raceCount = cityRaceSmooth.subScenes.Length;
+        City raceCity = Resources.Load<City>("City/Race");
+        raceCount = raceCity.subScenes.Length;
         
         isCopying = false;
         if (delete) {
@@ -229,7 +229,7 @@ public class GlobalInit : MonoBehaviour {
 
     public float CopyCountRate {
         // Progress fraction, for example 15 files done with 3 races gives 15 / 30 = 0.5.
-        get { return (float)copyCount / (float)(Instance.raceCount * streamingNumber); }
+        get { return (float)copyCount / (Instance.raceCount * streamingNumber); }
     }
 
     public bool Copying {

@@ -20,16 +20,16 @@ public class RewardsManager {
 	/// </summary>
 	public int GetUpdateRewardInfo(ref RewardInfo one, ref RewardInfo two) {
 		UpdateReward updateReward = RewardsData.updateReward;
-		int cityId = GameDataInfo.Instance.UpdateRewardIndex;
+		int index = GameDataInfo.Instance.UpdateRewardIndex;
 		// An empty rewards array makes the modulo throw DivideByZeroException.
-		cityId %= updateReward.rewards.Length;
-		GetRewardInfo(updateReward.rewards[cityId], ref one);
+		index %= updateReward.rewards.Length;
+		GetRewardInfo(updateReward.rewards[index], ref one);
 		
 		// With index 5 and 3 rewards: first is 5 % 3 = 2, second is (2 + 1) % 3 = 0, and 0 is
 		// returned.
-		cityId = (cityId + 1) % updateReward.rewards.Length;
-		GetRewardInfo(updateReward.rewards[cityId], ref two);
-		return cityId;
+		index = (index + 1) % updateReward.rewards.Length;
+		GetRewardInfo(updateReward.rewards[index], ref two);
+		return index;
 	}
 	
 	/// <summary>

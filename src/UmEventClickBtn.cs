@@ -11,11 +11,9 @@ public class UmEventClickBtn : MonoBehaviour
     /// </summary>
     public void OnClick()
     {
-        string _idString = "ui_click_screen_" + toPanelString;
-  
             if (!string.IsNullOrEmpty(toPanelString))
             {
-                IvyCloud.Instance.Statistics(string.Empty, string.Empty, _idString, 0, null);
+                IvyCloud.Instance.Statistics(string.Empty, string.Empty, "ui_click_screen_" + toPanelString, 0, null);
             }
     }
 

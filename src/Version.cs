@@ -66,16 +66,16 @@ public class Version : MonoBehaviour {
 	void GetReward()
 	{
 
-		RewardInfo _One = new RewardInfo();
-		RewardInfo _Two = new RewardInfo();
+		RewardInfo one = new RewardInfo();
+		RewardInfo two = new RewardInfo();
 
 		if (RewardsData.LoadUpdateReward())
 		{
-			int cityId = RewardsManager.Instance.GetUpdateRewardInfo(ref _One, ref _Two);
+			int index = RewardsManager.Instance.GetUpdateRewardInfo(ref one, ref two);
 			// Stores the second reward's index, so the next pair starts from it.
-			GameDataInfo.Instance.UpdateRewardIndex = cityId;
+			GameDataInfo.Instance.UpdateRewardIndex = index;
 
-	        Reward[] rewards = {_One.reward, _Two.reward };
+	        Reward[] rewards = {one.reward, two.reward };
 	        FreeRewardManager.Instance.SetFreeRewardType(rewards, null);	
 	        GameDataInfo.Instance.UpdateFromLastApp = false;
 		}

@@ -168,46 +168,45 @@ namespace Cultivate
             if (gameDataInfo.tutorialCompleted) {
                 DateTime utc = DateTime.UtcNow;
 
-                GameDataInfo gdInfo = GameDataInfo.Instance;
                 // A new calendar day resets the daily counters that the popup rules below compare
                 // against.
-                if ((DateTime.Today - gdInfo.gameOverFullAdDate).Days > 0) {
-                    gdInfo.gameOverFullAdDate = DateTime.Today;
-                    gdInfo.gameOverFullAdCount = 0;
-                    gdInfo.mainScreenShowCount = 0;
-                    gdInfo.gameOverScreenShowCount = 0;
+                if ((DateTime.Today - gameDataInfo.gameOverFullAdDate).Days > 0) {
+                    gameDataInfo.gameOverFullAdDate = DateTime.Today;
+                    gameDataInfo.gameOverFullAdCount = 0;
+                    gameDataInfo.mainScreenShowCount = 0;
+                    gameDataInfo.gameOverScreenShowCount = 0;
                 }
-                if (CheckSubscription.isSubscriptionActive == true && gdInfo.hasSubscribed == false)
+                if (CheckSubscription.isSubscriptionActive == true && gameDataInfo.hasSubscribed == false)
                 {
                     // First entry of the session counts only when the main screen has also shown
                     // once today; game-over counts 5 and 10 fire once each, guarded by the last
                     // count seen.
-                    if (_showTimes == 1 && gdInfo.mainScreenShowCount == 1
+                    if (_showTimes == 1 && gameDataInfo.mainScreenShowCount == 1
                         ||
-                        (gdInfo.gameOverScreenShowCount != _lastGameoverScreenShowCountForSubscribe &&
-                         (gdInfo.gameOverScreenShowCount == 5 || gdInfo.gameOverScreenShowCount == 10))) {
+                        (gameDataInfo.gameOverScreenShowCount != _lastGameoverScreenShowCountForSubscribe &&
+                         (gameDataInfo.gameOverScreenShowCount == 5 || gameDataInfo.gameOverScreenShowCount == 10))) {
                         UIScreenController.Instance.QueuePopup("SubscribePopup");
-                        _lastGameoverScreenShowCountForSubscribe = gdInfo.gameOverScreenShowCount;
+                        _lastGameoverScreenShowCountForSubscribe = gameDataInfo.gameOverScreenShowCount;
                         popupOpened = false;
                     }
                 }
 
                 // An ignored trial-role popup may show again once its next time has passed.
-                if (gdInfo.ignoreTrailRolePopup && utc > gdInfo.ignoreTrialRoleNextTime) {
-                    gdInfo.ignoreTrailRolePopup = false;
+                if (gameDataInfo.ignoreTrailRolePopup && utc > gameDataInfo.ignoreTrialRoleNextTime) {
+                    gameDataInfo.ignoreTrailRolePopup = false;
                 }
                 
-                if (!Game.IsTestChar && !gdInfo.ignoreTrailRolePopup && 
-                     gdInfo.gameOverScreenShowCount != _lastGameoverScreenShowCountForTrailRole) {
+                if (!Game.IsTestChar && !gameDataInfo.ignoreTrailRolePopup && 
+                     gameDataInfo.gameOverScreenShowCount != _lastGameoverScreenShowCountForTrailRole) {
 
 
                     // Offers a trial character on the 3rd and 8th game over of the day. With both
                     // try characters locked one is picked at random; with both unlocked charType
                     // stays none and nothing is queued.
-                    if (gdInfo.gameOverScreenShowCount == 3 || gdInfo.gameOverScreenShowCount == 8) {
+                    if (gameDataInfo.gameOverScreenShowCount == 3 || gameDataInfo.gameOverScreenShowCount == 8) {
                         var charType = Characters.CharacterType.none;
-                        bool first = gdInfo.IsCharacterTypeUnlock(Game.Instance.tryCharacterType[0]);
-                        bool second = gdInfo.IsCharacterTypeUnlock(Game.Instance.tryCharacterType[1]);
+                        bool first = gameDataInfo.IsCharacterTypeUnlock(Game.Instance.tryCharacterType[0]);
+                        bool second = gameDataInfo.IsCharacterTypeUnlock(Game.Instance.tryCharacterType[1]);
 
                         if (!first && !second) {
                             charType = Game.Instance.tryCharacterType[UnityEngine.Random.Range(0, 2)];
@@ -240,7 +239,7 @@ namespace Cultivate
                             TrialRolePopup.isTestCharacter = false;
                             Game.Instance.selectedCharacterType = charType;
                             UIScreenController.Instance.QueuePopup("TryRolePopup");
-                            _lastGameoverScreenShowCountForTrailRole = gdInfo.gameOverScreenShowCount;
+                            _lastGameoverScreenShowCountForTrailRole = gameDataInfo.gameOverScreenShowCount;
                         }
                     }
                 }
@@ -551,11 +550,11 @@ namespace Cultivate
             // outerState stays Animating.
             if (dataType == DataType.Coin)
             {
-                DecorateEffect.Instance.SetCoinEffect<int[]>(coin.position, uiPos, new Action<int[]>(HideFurnitureHelper), new int[] { categoryId, furnitureId });
+                DecorateEffect.Instance.SetCoinEffect<int[]>(coin.position, uiPos, HideFurnitureHelper, new int[] { categoryId, furnitureId });
             }
             else if (dataType == DataType.Key)
             {
-                DecorateEffect.Instance.SetKeyEffect<int[]>(star.position, uiPos, new Action<int[]>(HideFurnitureHelper), new int[] { categoryId, furnitureId });
+                DecorateEffect.Instance.SetKeyEffect<int[]>(star.position, uiPos, HideFurnitureHelper, new int[] { categoryId, furnitureId });
             }
 
 
